@@ -59,3 +59,12 @@ public class PlayerSetting : Utils.Singleton<PlayerSetting>
         }
     }
 }
+
+/// <summary>
+/// Values of PlayerSetting.tutorialState; the stored default 0 means not passed.
+/// </summary>
+public enum TutorialState
+{
+    NOT_PASSED = 0,
+    PASSED = 1
+}

@@ -90,7 +90,7 @@ public class RingsSpawnerBeatFeatureBehaviour : BeatFeatureBehaviour {
         // Only the oldest ACTIVE ring is checked; if it is not yet inside 2*tapTolerance, later
         // rings are not hit.
         for (int i = 0; i < rings.Count; i++) {
-            if (rings[i].state == Ring.State.ACTIVE) {
+            if (rings[i].state == Ring.State.NORMAL) {
                 if (rings[i].secondsLeft < 2 * tapTolerance) {
                     return rings[i];
                 }
