@@ -16,7 +16,7 @@ public class CircleCutOffController : MonoBehaviour {
 
     public Transform[] indicators;
     
-    Sequencer sequencer;
+    Sequencer.Sequencer sequencer;
 
     public string songFilename;
     public string songWaveFilename;
@@ -31,7 +31,7 @@ public class CircleCutOffController : MonoBehaviour {
 
     void Start() {
         // The MIDI file is read from the project's Assets folder path, not through Resources.
-        sequencer = new Sequencer(new Loader("Assets/Resources/" + songFilename + ".mid"));
+        sequencer = new Sequencer.Sequencer(new Loader("Assets/Resources/" + songFilename + ".mid"));
         currentNoteOnIndexPerTrack = new uint[sequencer.fakeTracks.Length];
         lastBeatsInTime = new float[sequencer.fakeTracks.Length];
 
