@@ -41,7 +41,8 @@ public class GameplayBehaviour : Utils.MonoBehaviourSingleton<GameplayBehaviour>
 
     void LocalAwake()
     {
-        CurrentSong.difficulty = (int)localDifficulty;
+        if (CurrentSong.info == null)
+            CurrentSong.difficulty = (int)localDifficulty;
 
         InUnityThread.Init();
 
@@ -137,6 +138,7 @@ public class GameplayBehaviour : Utils.MonoBehaviourSingleton<GameplayBehaviour>
         foreach (BeatFeatureBehaviour beatBehaviour in beatBehaviours)
              sequencePlayer.AddListener(beatBehaviour.ConstructListener());
 
+        Score.Clear();
         FindObjectOfType<DrumText>().Play();
         sequencePlayer.Start();
 
@@ -172,6 +174,7 @@ public class GameplayBehaviour : Utils.MonoBehaviourSingleton<GameplayBehaviour>
 
     public void SummarizeAndReturnToMainMenu()
     {
+        Score.CalculatePercentage((uint)sequencePlayer.FindTrack(BeatFeatureBehaviour.TRACK_NAME).noteOns.Length);
         SceneLoader.Load(SceneLoader.Scene.SUCCESS);
     }
 }

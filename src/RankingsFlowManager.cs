@@ -12,7 +12,11 @@ public class RankingsFlowManager : MonoBehaviour
     public Button playButton;
     public List<Button> difficultyButtons;
 
-    bool onlyFriendsRanking;
+    bool onlyFriendsRanking
+    {
+        get { return Singleton<PlayerSetting>.get.wantsToSeeFriendsInRankings; }
+        set { Singleton<PlayerSetting>.get.wantsToSeeFriendsInRankings = value; }
+    }
 
     void Start()
     {
@@ -31,6 +35,7 @@ public class RankingsFlowManager : MonoBehaviour
         }
 
         friendsCheckbox.turned = onlyFriendsRanking;
+        friendsCheckbox.onTurn += value => onlyFriendsRanking = value;
 
         // Restores the last played difficulty. A stored value matching no button leaves every
         // button dimmed.
@@ -58,6 +63,7 @@ public class RankingsFlowManager : MonoBehaviour
 
     void OnPlayButtonClicked()
     {
+        Singleton<PlayerSetting>.get.lastPlayedDifficulty = CurrentSong.difficulty;
         SceneLoader.Load(SceneLoader.Scene.GAMEPLAY);
     }
 

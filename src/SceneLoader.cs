@@ -39,6 +39,7 @@ public static class SceneLoader
         {
             // Pending scene-dependent tasks are cleared first, so none of them outlive the scene
             // being left.
+            InUnityThread.Init();
             InUnityThread.StopAndClearSceneDependentTasks();
             Application.LoadLevel(sceneName);
         }
