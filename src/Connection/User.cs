@@ -1,3 +1,5 @@
+using SignIn;
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -118,18 +120,23 @@ namespace Connection
 
         private void DownloadInfo()
         {
+            SignInService.AskForName(uid, OnNameDownloaded);
         }
 
         private void DownloadPermissions()
         {
+            SignInService.AskForPermissions(uid, granted =>
+                OnPermissionsDownloaded(granted.ConvertAll(p => (Permission)Enum.Parse(typeof(Permission), p.ToUpper()))));
         }
 
         private void DownloadPicture()
         {
+            WWWTexturesDownloader.Get.Download(SignInService.GetPictureUrl(uid), PHOTO_WIDTH, PHOTO_HEIGHT, OnPictureDownloaded);
         }
 
         private void DownloadFriends()
         {
+            SignInService.AskForFriends(uid, OnPlayerFriendsDownloaded);
         }
 
         private void OnNameDownloaded(string username)
