@@ -25,12 +25,11 @@ public abstract class EngineTest : IDisposable
         PlayerPrefs.filePath = Path.Combine(folder, "prefs.json");
         CurrentSong.info = null;
         CurrentSong.difficulty = 0;
-        Score.Clear();
         Scenes.Register();
         Console.SetOut(console);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Host.Reset();
         Console.SetOut(standardOutput);

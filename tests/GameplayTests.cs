@@ -15,6 +15,7 @@ public class GameplayTests : EngineTest
     public void WholeSongScoresHitsAndAMissThenLoadsTheSuccessScene()
     {
         PlayerSetting.get.tutorialState = (int)TutorialState.PASSED;
+        Score.CorrectHitEffect(1f);
 
         List<string> lines = Play("gameplay", 5.1f, presses);
         AudioSource drumSource = Object.FindObjectOfType<DrumController>().GetComponent<AudioSource>();
@@ -159,6 +160,7 @@ public class GameplayTests : EngineTest
         effect.tresholdsToVisualize = new[] { 2, 3 };
         Host.Frame();
 
+        Score.Clear();
         for (int i = 0; i < 4; i++)
             Score.CorrectHitEffect(1f);
         for (int i = 0; i < 3; i++)
