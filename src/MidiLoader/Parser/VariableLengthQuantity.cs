@@ -15,7 +15,7 @@ namespace MidiLoader.Parser
             do
             {
                 current = ParseUtils.SafelyReadBytes(stream, 1)[0];
-                value = (value << 7) | (ulong)(current & 0x7F);
+                value = (value << 7) | (byte)(current & 0x7F);
             } while ((current & 0x80) != 0);
 
             return value;
