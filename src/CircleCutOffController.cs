@@ -58,13 +58,12 @@ public class CircleCutOffController : MonoBehaviour {
 
     void FixedUpdate() {
         for(int i = 0; i < sequencer.fakeTracks.Length; i++) {
-            // Advances at most one note per track each fixed step, and never past the last
-            // note-on, so the index stays in range.
-            if(sequencer.fakeTracks[i].noteOns[currentNoteOnIndexPerTrack[i]].realtime < mainSource.time &&
-               currentNoteOnIndexPerTrack[i] + 1 < sequencer.fakeTracks[i].noteOns.Length) {
-                // Stores playback time, while the fade below subtracts Time.time; the two only
-                // agree if the song started at scene load.
-                lastBeatsInTime[i] = mainSource.time;
+            // Advances at most one note per track each fixed step; the index is checked first, so
+            // it may pass the last note-on but is never read out of range.
+            if(currentNoteOnIndexPerTrack[i] < sequencer.fakeTracks[i].noteOns.Length &&
+               sequencer.fakeTracks[i].noteOns[currentNoteOnIndexPerTrack[i]].realtime < mainSource.time) {
+                // Stores the game time of the beat, which the fade below subtracts from Time.time.
+                lastBeatsInTime[i] = Time.time;
                 currentNoteOnIndexPerTrack[i]++;
             }
         }

@@ -87,7 +87,7 @@ public class RingsSpawnerBeatFeatureBehaviour : BeatFeatureBehaviour {
     }
 
     private Ring GetNextAcceptableRing() {
-        // Only the oldest ACTIVE ring is checked; if it is not yet inside 2*tapTolerance, later
+        // Only the oldest NORMAL ring is checked; if it is not yet inside 2*tapTolerance, later
         // rings are not hit.
         for (int i = 0; i < rings.Count; i++) {
             if (rings[i].state == Ring.State.NORMAL) {
@@ -140,7 +140,7 @@ public class RingsSpawnerBeatFeatureBehaviour : BeatFeatureBehaviour {
         // Later rings get a slightly larger z so equal depths don't flicker; at 100 s the offset
         // is -0.9999.
         float offset = -1.0f + (0.000001f * currentTime);
-        renderer.transform.localPosition = new Vector3(renderer.transform.position.x, renderer.transform.position.y, offset);
+        renderer.transform.localPosition = new Vector3(renderer.transform.localPosition.x, renderer.transform.localPosition.y, offset);
 
         rings.Add(ring);
     }

@@ -43,6 +43,7 @@ public class GameplayTests : EngineTest
     public void RingsAreAcceptedInsideTwiceTheToleranceRejectedOnceInsideThriceAndPooled()
     {
         var spawner = new GameObject("Rings").AddComponent<RingsSpawnerBeatFeatureBehaviour>();
+        spawner.transform.position = new Vector3(1f, 2f, 0f);
         float tolerance = spawner.tapTolerance;
         float reach = spawner.secondsBeforeNote;
         Assert.Equal(0.25f, tolerance);
@@ -68,6 +69,8 @@ public class GameplayTests : EngineTest
         Renderer[] renderers = Object.FindObjectsOfType<Renderer>();
         Assert.Equal(2, renderers.Length);
         Assert.All(renderers, renderer => Assert.True(renderer.enabled));
+        // A reused ring is still placed on the spawner, not moved by its offset once more.
+        Assert.All(renderers, renderer => Assert.Equal(2f, renderer.transform.position.y));
     }
 
     [Fact]
@@ -103,7 +106,7 @@ public class GameplayTests : EngineTest
         Camera camera = Camera.main;
         Assert.NotEqual(0f, camera.transform.parent.localPosition.x);
         Assert.True(HSVColor.FromColor(camera.backgroundColor).saturation > 0f);
-        Assert.Equal(500, Object.FindObjectOfType<ParticleSystem>().particleCount);
+        Assert.Equal(1000, Object.FindObjectOfType<ParticleSystem>().particleCount);
         Assert.Equal(1f, Object.FindObjectOfType<WavingInfoTapFeatureBehaviour>().calculatedAmplitude);
         Assert.Contains("5.00 Combo: x4", lines);
         Assert.Contains("5.00 Shadow animation: bump", lines);

@@ -92,5 +92,11 @@ public class MidiTests : EngineTest
         Assert.Contains(lines, line => line.StartsWith("1.02 labels: ") && line.EndsWith(" | Drum (0) | Bass (0)"));
         Assert.Contains(lines, line => line.StartsWith("2.02 labels: ") && line.EndsWith(" | Drum (2) | Bass (1)"));
         Assert.Contains(lines, line => line.StartsWith("4.02 labels: ") && line.EndsWith(" | Drum (6) | Bass (3)"));
+
+        // Loaded two seconds into the run, an indicator still pulses on its track's beat.
+        UnityEngine.Host.Reset();
+        Frames(120);
+        Play("tracks", 3.6f, new float[0]);
+        Assert.True(UnityEngine.Object.FindObjectOfType<CircleCutOffController>().indicators[0].localScale.x > 0.5f);
     }
 }
