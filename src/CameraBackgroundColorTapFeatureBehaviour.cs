@@ -53,6 +53,7 @@ public class CameraBackgroundColorTapFeatureBehaviour : TresholdedTapFeatureBeha
 
         void UpdateTargetSaturation() {
             lastFactor = currentFactor;
+            previousSaturation = currentSaturation;
 
             if (active) {
                 targetSaturation = baseCameraSaturation + multiplierPower * currentFactor;
@@ -70,8 +71,8 @@ public class CameraBackgroundColorTapFeatureBehaviour : TresholdedTapFeatureBeha
 
             currentSaturation = Mathf.Lerp(previousSaturation, targetSaturation, valueFactor);
 
-            // previousSaturation moves only when a fade ends, so a retarget mid-fade lerps from
-            // the old start.
+            // previousSaturation moves when a fade ends, and when a retarget starts a new fade from
+            // the current value.
             if (currentSaturation == targetSaturation) {
                 previousSaturation = currentSaturation;
             }

@@ -20,8 +20,7 @@ public class RingLikeParticlesTapFeatureBehaviour : TresholdedTapFeatureBehaviou
     protected override void OnCorrectTap() {
         UpdateColor();
 
-        // The factor is rounded before multiplying, so factors below 0.5 emit nothing.
-        particleSystem.Emit(Mathf.RoundToInt(currentFactor) * emmision);
+        particleSystem.Emit(Mathf.RoundToInt(currentFactor * emmision));
     }
 
     private void UpdateColor() {

@@ -103,8 +103,8 @@ namespace UnityEngine
                 toDestroy.RemoveAt(0);
                 if (obj is GameObject gameObject)
                     DestroyNow(gameObject);
-                else if (obj != null)
-                    DestroyNow((Component)obj);
+                else if (obj is Component component)
+                    DestroyNow(component);
             }
 
             if (sceneToLoad != null)

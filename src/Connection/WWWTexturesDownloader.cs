@@ -65,8 +65,10 @@ namespace Connection
                         {
                             Log.Info(e.ToString());
                         }
+                        Destroy(texture);
                     }
                     
+                    query.www.Dispose();
                     queries.RemoveAt(i);
                 }
                 else

@@ -15,7 +15,7 @@ namespace Utils {
 		/// </summary>
 		public static void EndAndLog(string prefix) {
 			TimeSpan span = DateTime.Now - befores.Pop();
-			Log.Info(prefix + " in " + span.Seconds + " seconds and " + span.Milliseconds + " miliseconds.");
+			Log.Info(prefix + " in " + (int)span.TotalSeconds + " seconds and " + span.Milliseconds + " miliseconds.");
 		}
 	}
 }
