@@ -121,7 +121,7 @@ public class RingsSpawnerBeatFeatureBehaviour : BeatFeatureBehaviour {
         Ring ring;
 
         if (ringsToBeReused.Count == 0) {
-            GameObject obj = Instantiate(ringPrefab) as GameObject;
+            GameObject obj = Instantiate(ringPrefab);
             obj.transform.parent = transform;
 
             renderer = obj.GetComponent<Renderer>();

@@ -68,6 +68,6 @@ static public class Score
     static public float GetAverageAccuracy()
     {
         // Mean accuracy of correct hits, as a percentage. For example, 0.9 and 0.7 give 80.
-        return (accuraciesSum / (float)correctRings * 100f);
+        return (accuraciesSum / correctRings * 100f);
     }
 }

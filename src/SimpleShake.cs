@@ -24,6 +24,6 @@ public class SimpleShake : CameraShake {
         }
 
         // A random offset within a circle whose radius is the current power.
-        positionOffset = (Vector2)Random.insideUnitCircle * power;
+        positionOffset = Random.insideUnitCircle * power;
     }
 }
