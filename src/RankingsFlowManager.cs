@@ -44,8 +44,7 @@ public class RankingsFlowManager : MonoBehaviour
 
     void FillSongInfo()
     {
-        SongsListDataBehaviour.SongInfo songInfo = CurrentSong.info;
-        SongFiller.FillUnlocked(songTransform, songInfo);
+        SongFiller.FillUnlocked(songTransform, CurrentSong.info);
     }
 
     void AskForScores()
