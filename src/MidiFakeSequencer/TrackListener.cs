@@ -29,7 +29,7 @@ namespace MidiFakeSequencer
         /// </summary>
         public TrackListener(BeatFeatureBehaviour behaviour)
         {
-            trackAliasOrName = "Drum";
+            trackAliasOrName = BeatFeatureBehaviour.TRACK_NAME;
             secondsBeforeNote = behaviour.secondsBeforeNote;
             onNote = behaviour.TryNote;
             onUpdate = behaviour.TryUpdate;
