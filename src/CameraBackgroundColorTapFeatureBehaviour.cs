@@ -53,6 +53,7 @@ public class CameraBackgroundColorTapFeatureBehaviour : TresholdedTapFeatureBeha
 
         void UpdateTargetSaturation() {
             lastFactor = currentFactor;
+            // Every fade, a retarget mid-fade included, starts from the current saturation.
             previousSaturation = currentSaturation;
 
             if (active) {
@@ -70,12 +71,6 @@ public class CameraBackgroundColorTapFeatureBehaviour : TresholdedTapFeatureBeha
             float valueFactor = (Time.time - lastChangeTime) / CHANGE_DURATION;
 
             currentSaturation = Mathf.Lerp(previousSaturation, targetSaturation, valueFactor);
-
-            // previousSaturation moves when a fade ends, and when a retarget starts a new fade from
-            // the current value.
-            if (currentSaturation == targetSaturation) {
-                previousSaturation = currentSaturation;
-            }
         }
 
         /// <summary>
